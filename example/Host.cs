@@ -79,14 +79,17 @@ public static class Host
                 return $"{Engine.Scene}, time scale {Time.timeScale}\n"
                     + string.Concat(Object.FindObjectsOfType<Text>().Select(text => $"{text.name}: {text.text}\n"));
             case "show":
-                GameObject shown = Find(words[1]);
-                StringBuilder result = new StringBuilder($"{shown.name} at {Show(shown.transform.position)}, {(shown.activeInHierarchy ? "active" : "inactive")}\n");
-                foreach (Component component in shown.GetComponents<Component>())
+                StringBuilder result = new StringBuilder();
+                foreach (GameObject shown in Named(words[1]))
                 {
-                    BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
-                    IEnumerable<string> values = component.GetType().GetFields(flags).Select(f => $"{f.Name} {Show(f.GetValue(component))}")
-                        .Concat(component.GetType().GetProperties(flags).Select(p => $"{p.Name} {Show(p.GetValue(component))}"));
-                    result.Append($"  {component.GetType().Name}: {string.Join(", ", values)}\n");
+                    result.Append($"{shown.name} at {Show(shown.transform.position)}, {(shown.activeInHierarchy ? "active" : "inactive")}\n");
+                    foreach (Component component in shown.GetComponents<Component>())
+                    {
+                        BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+                        IEnumerable<string> values = component.GetType().GetFields(flags).Select(f => $"{f.Name} {Show(f.GetValue(component))}")
+                            .Concat(component.GetType().GetProperties(flags).Select(p => $"{p.Name} {Show(p.GetValue(component))}"));
+                        result.Append($"  {component.GetType().Name}: {string.Join(", ", values)}\n");
+                    }
                 }
                 return result.ToString();
             default:
@@ -94,13 +97,18 @@ public static class Host
         }
     }
 
-    // The active object NAME, else an inactive one.
-    static GameObject Find(string name) => GameObject.Find(name)
-        ?? Object.FindObjectsOfType<Transform>(true).FirstOrDefault(t => t.name == name)?.gameObject
-        ?? throw new KeyNotFoundException("no object " + name);
+    // The objects named NAME, the active ones first.
+    static GameObject[] Named(string name)
+    {
+        GameObject[] named = Object.FindObjectsOfType<Transform>(true).Select(t => t.gameObject).Where(o => o.name == name).OrderBy(o => !o.activeInHierarchy).ToArray();
+        return named.Length > 0 ? named : throw new KeyNotFoundException("no object " + name);
+    }
+
+    static GameObject Find(string name) => Named(name)[0];
 
     static string Show(object value) => value switch
     {
+        Vector3 v when v.z != 0 => $"({v.x:0.###}, {v.y:0.###}, {v.z:0.###})",
         Vector3 v => Show((Vector2)v),
         Vector2 v => $"({v.x:0.###}, {v.y:0.###})",
         float f => f.ToString("0.###"),

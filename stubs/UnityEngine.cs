@@ -119,7 +119,6 @@ namespace UnityEngine
             copy.transform.parent = parent;
             copy.transform.localPosition = source.transform.localPosition;
             copy.transform.localScale = source.transform.localScale;
-            copy.transform.eulerAngles = source.transform.eulerAngles;
             clones[source] = copy;
             clones[source.transform] = copy.transform;
             foreach (Component component in source.components.Skip(1))

@@ -7,7 +7,15 @@ using Xunit;
 
 public class MenuTests
 {
-    public MenuTests() => Host.Start();
+    public MenuTests() => Start();
+
+    // A new run of the game: the engine's state and the game's statics as at a process start.
+    internal static void Start()
+    {
+        GameController.platformCounter = 0;
+        PlayerController.score = 0;
+        Host.Start();
+    }
 
     internal static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
