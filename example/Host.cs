@@ -44,8 +44,9 @@ public static class Host
         switch (words[0])
         {
             case "click":
-                EventSystem.current.SetSelectedGameObject(Find(words[1]));
-                Find(words[1]).GetComponent<Button>().onClick.Invoke();
+                GameObject button = Find(words[1]);
+                EventSystem.current.SetSelectedGameObject(button);
+                button.GetComponent<Button>().onClick.Invoke();
                 return "";
             case "tap":
                 Engine.Press();
@@ -80,12 +81,12 @@ public static class Host
                     + string.Concat(Object.FindObjectsOfType<Text>().Select(text => $"{text.name}: {text.text}\n"));
             case "show":
                 StringBuilder result = new StringBuilder();
+                BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
                 foreach (GameObject shown in Named(words[1]))
                 {
                     result.Append($"{shown.name} at {Show(shown.transform.position)}, {(shown.activeInHierarchy ? "active" : "inactive")}\n");
                     foreach (Component component in shown.GetComponents<Component>())
                     {
-                        BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
                         IEnumerable<string> values = component.GetType().GetFields(flags).Select(f => $"{f.Name} {Show(f.GetValue(component))}")
                             .Concat(component.GetType().GetProperties(flags).Select(p => $"{p.Name} {Show(p.GetValue(component))}"));
                         result.Append($"  {component.GetType().Name}: {string.Join(", ", values)}\n");
