@@ -24,7 +24,7 @@ public class CameraController : MonoBehaviour
         }
         else
         {
-            transform.position = Vector3.up * player.transform.position.y + Vector3.up * 0 + Vector3.back * 10;
+            transform.position = Vector3.up * player.transform.position.y + Vector3.back * 10;
         }
 
         

@@ -28,7 +28,7 @@ public class Platform : MonoBehaviour
         if (platformClose && (player.velocity.y - rigid.velocity.y) < 10 && playerController.touchedPlatform)
         {
             playerController.canJump = true;
-            float center = realCenter + realLength / 2 + player.GetComponent<Rigidbody2D>().velocity.x / -30;
+            float center = realCenter + realLength / 2 + player.velocity.x / -30;
             if (player.position.x < center && player.position.x > (center - realLength))
             {
                 playerController.isCombo = true;
